@@ -145,11 +145,11 @@ namespace MP3Downloader
             {
                 try
                 {
-                    System.IO.File.Delete(_DestinationFile);
+                    System.IO.File.Delete(System.IO.Path.GetFullPath(_DestinationFile));
                 }
                 catch { }
 
-                sMessage = (e.Error != null) ? e.Error.Message : "Cancelled";
+                sMessage = e.Cancelled ? "Cancelled" : e.Error.Message;
             }
 
             downloadCompleted = true;

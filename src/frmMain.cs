@@ -282,7 +282,7 @@ namespace MP3Downloader
 
                             break;
                         }
-                        catch (ProtocolViolationException)
+                        catch (Exception ex) when (ex is ProtocolViolationException || ex.InnerException is ProtocolViolationException)
                         {
                             if (myRequest.Method != WebRequestMethods.Http.Post.ToString())
                             {
@@ -368,7 +368,7 @@ namespace MP3Downloader
                             continue;
                         }
 
-                        targetPath = txtTarget.Text + relativePath;
+                        targetPath = txtTarget.Text + Path.DirectorySeparatorChar + relativePath;
                     }
                     else
                     {
@@ -666,7 +666,7 @@ namespace MP3Downloader
         {
             using (SolidBrush b = new SolidBrush(grdTracks.RowHeadersDefaultCellStyle.ForeColor))
             {
-                e.Graphics.DrawString((e.RowIndex + 1).ToString(System.Globalization.CultureInfo.CurrentUICulture), e.InheritedRowStyle.Font, b, e.RowBounds.Location.X + 20, e.RowBounds.Location.Y + 4);
+                e.Graphics.DrawString((e.RowIndex + 1).ToString(System.Globalization.CultureInfo.CurrentUICulture), e.InheritedRowStyle.Font ?? grdTracks.Font, b, e.RowBounds.Location.X + 20, e.RowBounds.Location.Y + 4);
             }
         }
 
@@ -742,7 +742,7 @@ namespace MP3Downloader
 
         private bool CheckFileExists(int rowid)
         {
-            FileInfo file = new FileInfo(grdTracks.Rows[rowid].Cells[4].Value.ToString());
+            FileInfo file = new FileInfo(Path.GetFullPath(grdTracks.Rows[rowid].Cells[4].Value.ToString()));
             if (file.Exists && file.Length > 0)
             {
                 grdTracks.Rows[rowid].Cells[0].Value = false;
