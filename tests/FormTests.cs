@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -9,17 +10,38 @@ using Xunit;
 
 namespace MP3Downloader.Tests
 {
-    public class FormTests
+    public class FormTests : IDisposable
     {
         // Mono's HttpUtility swaps ConfigurationManager's config system for System.Web's, which sees no
         // appSettings in the test's AppDomain: each new form gets the test's own settings back first.
         static readonly FieldInfo configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
         static readonly object clientConfigSystem = configSystem == null ? null : configSystem.GetValue(null);
 
+        static readonly string history = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "URLHistory.txt");
+
+        private readonly TestServer server = new TestServer();
+        // Relative, as the settings' DownloadLocation is.
+        private readonly string destination = "dest" + Guid.NewGuid().ToString("N");
+        private frmMain form;
+
+        public void Dispose()
+        {
+            if (form != null)
+            {
+                form.Dispose();
+            }
+            server.Dispose();
+            File.Delete(history);
+            if (Directory.Exists(destination))
+            {
+                Directory.Delete(destination, true);
+            }
+        }
+
         /// <summary>
         /// A main window loaded as Application.Run loads it.
         /// </summary>
-        internal static frmMain ShowForm()
+        private static frmMain ShowForm()
         {
             if (configSystem != null)
             {
@@ -31,30 +53,121 @@ namespace MP3Downloader.Tests
             return form;
         }
 
-        internal static T Get<T>(object target, string name)
+        private static T Get<T>(object target, string name)
         {
             return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        private static object Call(object target, string name, params object[] args)
+        {
+            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        /// <summary>
+        /// Picks the URL, with the Destination, from the URL box's list and presses Queue.
+        /// </summary>
+        private DataGridView Queue(string url)
+        {
+            ComboBox urls = Get<ComboBox>(form, "cmbURL");
+            frmMain.MyComboBoxItem item = new frmMain.MyComboBoxItem(url, destination);
+            urls.Items.Add(item);
+            urls.SelectedItem = item;
+            Get<Button>(form, "cmdScan").PerformClick();
+            return Get<DataGridView>(form, "grdTracks");
+        }
+
+        private string Target(string relativePath)
+        {
+            return (destination + "/" + relativePath).Replace("/", "\\");
+        }
+
+        private static object[] Column(DataGridView grid, int index)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().Select(row => row.Cells[index].Value).ToArray();
         }
 
         [Fact]
         public void StartLoadsDestinationAndUrlHistory()
         {
-            string history = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "URLHistory.txt");
             File.WriteAllLines(history, new[] { "http://127.0.0.1/first.html", "http://127.0.0.1/second.html\tother" });
-            try
+            form = ShowForm();
+
+            Assert.Equal("Downloads", Get<TextBox>(form, "txtTarget").Text);
+            ComboBox urls = Get<ComboBox>(form, "cmbURL");
+            Assert.Equal(2, urls.Items.Count);
+            Assert.Equal("http://127.0.0.1/first.html", urls.Text);
+        }
+
+        [Fact]
+        public void QueueListsEachFileOfTheSettingsExtensionsOnce()
+        {
+            form = ShowForm();
+            DataGridView grid = Queue(server.Root + "music/index.html");
+
+            Assert.Equal(new object[] { "one.mp3", "my song.mp3", "root.mp3", "two.mp3", "three.mp3", "missing.mp3" }, Column(grid, 1));
+            Assert.Equal(new object[] { server.Root + "music/one.mp3", server.Root + "music/my song.mp3", server.Root + "root.mp3",
+                server.Root + "music/albums/two.mp3", server.Root + "music/albums/three.mp3", server.Root + "music/missing.mp3" }, Column(grid, 3));
+            Assert.Equal(new object[] { Target("one.mp3"), Target("my song.mp3"), Target("root.mp3"), Target("two.mp3"), Target("three.mp3"), Target("missing.mp3") }, Column(grid, 4));
+            Assert.All(Column(grid, 0), ticked => Assert.Equal(true, ticked));
+        }
+
+        [Fact]
+        public void QueueShowsAnExistingTargetUnticked()
+        {
+            Directory.CreateDirectory(destination);
+            File.WriteAllText(Path.Combine(destination, "one.mp3"), "x");
+            form = ShowForm();
+            DataGridView grid = Queue(server.Root + "music/index.html");
+
+            Assert.Equal(new object[] { false, "Exists" }, new[] { grid.Rows[0].Cells[0].Value, grid.Rows[0].Cells[2].Value });
+            Assert.Equal(new object[] { true, "" }, new[] { grid.Rows[1].Cells[0].Value, grid.Rows[1].Cells[2].Value });
+        }
+
+        [Fact]
+        public void QueueKeepsThePageFoldersUnderDestination()
+        {
+            form = ShowForm();
+            Get<CheckBox>(form, "chkMaintainFolderStructure").Checked = true;
+            DataGridView grid = Queue(server.Root + "music/index.html");
+
+            Assert.Equal(new object[] { Target("one.mp3"), Target("my song.mp3"), Target("root.mp3"), Target("music/albums/two.mp3"), Target("albums/three.mp3"), Target("missing.mp3") }, Column(grid, 4));
+        }
+
+        [Fact]
+        public void QueueAddsOnlyNewFilesOrReplacesTheRowsWithAPostedFormsLinks()
+        {
+            form = ShowForm();
+            Queue(server.Root + "music/index.html");
+            DataGridView grid = Queue(server.Root + "music/index.html");
+            Assert.Equal(6, grid.Rows.Count);
+
+            Get<CheckBox>(form, "chkQueueAdd").Checked = false;
+            Queue(server.Root + "search?name=value");
+
+            Assert.Equal(new object[] { "found.mp3" }, Column(grid, 1));
+            Assert.Equal(new object[] { server.Root + "found.mp3" }, Column(grid, 3));
+        }
+
+        [Fact]
+        public void DownloadFetchesTheTickedRowsAtMostMaxthreadsAtOnce()
+        {
+            form = ShowForm();
+            typeof(frmMain).GetField("maxThreads", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, 2);
+            DataGridView grid = Queue(server.Root + "music/index.html");
+            grid.Rows[1].Cells[0].Value = false;
+
+            Get<Button>(form, "cmdDownload").PerformClick();
+
+            foreach (string file in new[] { "music/one.mp3", "root.mp3", "music/albums/two.mp3", "music/albums/three.mp3" })
             {
-                using (frmMain form = ShowForm())
-                {
-                    Assert.Equal("Downloads", Get<TextBox>(form, "txtTarget").Text);
-                    ComboBox urls = Get<ComboBox>(form, "cmbURL");
-                    Assert.Equal(2, urls.Items.Count);
-                    Assert.Equal("http://127.0.0.1/first.html", urls.Text);
-                }
+                Assert.Equal(TestServer.Content("/" + file), File.ReadAllBytes(Path.Combine(destination, Path.GetFileName(file))));
             }
-            finally
-            {
-                File.Delete(history);
-            }
+            Assert.False(File.Exists(Path.Combine(destination, "my song.mp3")));
+            Assert.False(File.Exists(Path.Combine(destination, "missing.mp3")));
+            Assert.Contains("404", (string)grid.Rows[5].Cells[2].Value);
+            Assert.All(Column(grid, 0), ticked => Assert.Equal(false, ticked));
+            Assert.InRange(server.MostAtOnce, 1, 2);
+            Assert.Equal(server.Root + "music/index.html\t" + destination, File.ReadAllLines(history)[0]);
         }
     }
 }
