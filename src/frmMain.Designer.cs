@@ -294,6 +294,7 @@ namespace MP3Downloader
             this.cmbURL.TabIndex = 2;
             this.cmbURL.LostFocus += new System.EventHandler(this.cmbURL_SelectedIndexChanged);
             this.cmbURL.SelectedIndexChanged += new System.EventHandler(this.cmbURL_SelectedIndexChanged);
+            this.cmbURL.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txtURL_KeyDown);
             // 
             // cmdBrowse
             // 

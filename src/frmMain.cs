@@ -724,6 +724,8 @@ namespace MP3Downloader
         private void grdTracks_CellMouseEnter(object sender, DataGridViewCellEventArgs location)
         {
             mouseLocation = location;
+            // Mono's grid shows only its own menu, so it takes the column's; on .NET the column's wins anyway.
+            grdTracks.ContextMenuStrip = location.ColumnIndex < 0 ? null : grdTracks.Columns[location.ColumnIndex].ContextMenuStrip;
         }
 
         private void mnuReplace_Click(object sender, EventArgs e)
