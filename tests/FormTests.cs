@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
@@ -168,6 +169,72 @@ namespace MP3Downloader.Tests
             Assert.All(Column(grid, 0), ticked => Assert.Equal(false, ticked));
             Assert.InRange(server.MostAtOnce, 1, 2);
             Assert.Equal(server.Root + "music/index.html\t" + destination, File.ReadAllLines(history)[0]);
+        }
+        [Fact]
+        public void SelectAllTogglesEveryRowAndTheButton()
+        {
+            form = ShowForm();
+            DataGridView grid = Queue(server.Root + "music/index.html");
+            Button selectAll = Get<Button>(form, "cmdSelectAll");
+            Assert.Equal("&Un-Select All", selectAll.Text);
+
+            selectAll.PerformClick();
+            Assert.All(Column(grid, 0), ticked => Assert.Equal(false, ticked));
+            Assert.Equal("&Select All", selectAll.Text);
+
+            selectAll.PerformClick();
+            Assert.All(Column(grid, 0), ticked => Assert.Equal(true, ticked));
+            Assert.Equal("&Un-Select All", selectAll.Text);
+        }
+
+        /// <summary>
+        /// Moves the mouse onto a cell and returns the menu that a right click there opens.
+        /// </summary>
+        private ContextMenuStrip MenuOfCell(DataGridView grid, int columnIndex, int rowIndex)
+        {
+            Call(form, "grdTracks_CellMouseEnter", grid, new DataGridViewCellEventArgs(columnIndex, rowIndex));
+            Assert.Same(grid.Columns[columnIndex].ContextMenuStrip, grid.ContextMenuStrip);
+            return grid.ContextMenuStrip;
+        }
+
+        [Fact]
+        public void CopyFileUrlPutsTheRowsUrlOnTheClipboard()
+        {
+            form = ShowForm();
+            DataGridView grid = Queue(server.Root + "music/index.html");
+
+            MenuOfCell(grid, 1, 1).Items[0].PerformClick();
+
+            Assert.Equal(server.Root + "music/my song.mp3", Clipboard.GetText());
+        }
+
+        [Fact]
+        public void SkipDownloadCancelsThatRowsDownloadAndTheOthersGoOn()
+        {
+            form = ShowForm();
+            DataGridView grid = Queue(server.Root + "music/slow.html");
+            List<string> completions = new List<string>();
+            Timer skip = new Timer();
+            skip.Interval = 100;
+            skip.Tick += delegate
+            {
+                Dictionary<int, Downloader> downloads = Get<Dictionary<int, Downloader>>(form, "downloadDict");
+                if (downloads.ContainsKey(0) && Convert.ToString(grid.Rows[0].Cells[2].Value).EndsWith("%"))
+                {
+                    skip.Stop();
+                    Downloader.UpdateStatusHandler report = Get<Downloader.UpdateStatusHandler>(downloads[0], "_CallBack");
+                    typeof(Downloader).GetField("_CallBack", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(downloads[0],
+                        (Downloader.UpdateStatusHandler)((row, message, completed) => { if (completed) completions.Add(message); report(row, message, completed); }));
+                    MenuOfCell(grid, 2, 0).Items[0].PerformClick();
+                }
+            };
+            skip.Start();
+
+            Get<Button>(form, "cmdDownload").PerformClick();
+
+            Assert.Equal(new[] { "Cancelled" }, completions);
+            Assert.False(File.Exists(Path.Combine(destination, "slow.mp3")));
+            Assert.Equal(TestServer.Content("/music/one.mp3"), File.ReadAllBytes(Path.Combine(destination, "one.mp3")));
         }
     }
 }
