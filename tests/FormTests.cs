@@ -59,6 +59,11 @@ namespace MP3Downloader.Tests
             return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
 
+        private static void Set(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
         private static object Call(object target, string name, params object[] args)
         {
             return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
@@ -153,7 +158,7 @@ namespace MP3Downloader.Tests
         public void DownloadFetchesTheTickedRowsAtMostMaxthreadsAtOnce()
         {
             form = ShowForm();
-            typeof(frmMain).GetField("maxThreads", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, 2);
+            Set(form, "maxThreads", 2);
             DataGridView grid = Queue(server.Root + "music/index.html");
             grid.Rows[1].Cells[0].Value = false;
 
@@ -170,6 +175,7 @@ namespace MP3Downloader.Tests
             Assert.InRange(server.MostAtOnce, 1, 2);
             Assert.Equal(server.Root + "music/index.html\t" + destination, File.ReadAllLines(history)[0]);
         }
+
         [Fact]
         public void SelectAllTogglesEveryRowAndTheButton()
         {
@@ -223,7 +229,7 @@ namespace MP3Downloader.Tests
                 {
                     skip.Stop();
                     Downloader.UpdateStatusHandler report = Get<Downloader.UpdateStatusHandler>(downloads[0], "_CallBack");
-                    typeof(Downloader).GetField("_CallBack", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(downloads[0],
+                    Set(downloads[0], "_CallBack",
                         (Downloader.UpdateStatusHandler)((row, message, completed) => { if (completed) completions.Add(message); report(row, message, completed); }));
                     MenuOfCell(grid, 2, 0).Items[0].PerformClick();
                 }
