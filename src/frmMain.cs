@@ -354,9 +354,9 @@ namespace MP3Downloader
                     if (chkMaintainFolderStructure.Checked)
                     {
                         string relativePath;
-                        if (href.ToLower().IndexOf("http://") >= 0)
+                        if (href.ToLower().IndexOf("http://") >= 0 || href.ToLower().IndexOf("https://") >= 0)
                         {
-                            relativePath = url.Substring(href.IndexOf("/", 7) + 1);
+                            relativePath = url.Substring(href.IndexOf("/", href.IndexOf("://") + 3) + 1);
                         }
                         else
                         {
@@ -372,6 +372,11 @@ namespace MP3Downloader
                     }
                     else
                     {
+                        if (HasParentSegment(ReplaceInvalidPathCharacters(trackName)))
+                        {
+                            continue;
+                        }
+
                         targetPath = txtTarget.Text + Path.DirectorySeparatorChar + trackName;
                     }
 
@@ -485,17 +490,18 @@ namespace MP3Downloader
         private string GetFileUrl(string relativePath)
         {
             string fileurl = string.Empty;
-            if (relativePath.IndexOf("http:") == -1)
+            if (relativePath.IndexOf("http:") == -1 && relativePath.IndexOf("https:") == -1)
             {
+                int hostEnd = websiteURL.IndexOf("/", websiteURL.IndexOf(":") + 3);
                 if (relativePath.Substring(0, 1) == "/")
                 {
-                    baseURL = websiteURL.Substring(0, websiteURL.IndexOf("/", websiteURL.IndexOf(":") + 3));
+                    baseURL = hostEnd < 0 ? websiteURL : websiteURL.Substring(0, hostEnd);
 
                     fileurl = baseURL + relativePath;
                 }
                 else
                 {
-                    baseURL = websiteURL.Substring(0, websiteURL.LastIndexOf("/"));
+                    baseURL = hostEnd < 0 ? websiteURL : websiteURL.Substring(0, websiteURL.LastIndexOf("/"));
 
                     fileurl = baseURL + "/" + relativePath;
                 }
@@ -837,13 +843,15 @@ namespace MP3Downloader
             websiteURL = HttpUtility.HtmlDecode(websiteURL.Replace("|", "&"));
             txtTarget.Text = selectedItem.Value;
             int pos = websiteURL.IndexOf('?');
+            queryString = string.Empty;
             if (pos > 0)
             {
                 queryString = websiteURL.Substring(pos + 1);
                 websiteURL = websiteURL.Substring(0, pos);
             }
 
-            baseURL = websiteURL.Substring(0, websiteURL.IndexOf("/", 7)) + "/";
+            int hostEnd = websiteURL.IndexOf("/", Math.Min(7, websiteURL.Length));
+            baseURL = (hostEnd < 0 ? websiteURL : websiteURL.Substring(0, hostEnd)) + "/";
         }
 
         private void copyFileURLToolStripMenuItem_Click(object sender, EventArgs e)

@@ -115,6 +115,11 @@ namespace MP3Downloader.Tests
                 server.Root + "music/albums/two.mp3", server.Root + "music/albums/three.mp3", server.Root + "music/missing.mp3" }, Column(grid, 3));
             Assert.Equal(new object[] { Target("one.mp3"), Target("my song.mp3"), Target("root.mp3"), Target("two.mp3"), Target("three.mp3"), Target("missing.mp3") }, Column(grid, 4));
             Assert.All(Column(grid, 0), ticked => Assert.Equal(true, ticked));
+
+            // A site URL with no path: root-relative, relative and secure links; a name that climbs out of Destination is left out.
+            Queue(server.Root.TrimEnd('/'));
+            Assert.Equal(new object[] { "four.mp3", "five.mp3", "six.mp3" }, Column(grid, 1).Skip(6));
+            Assert.Equal(new object[] { server.Root + "music/four.mp3", server.Root + "five.mp3", server.Root.Replace("http:", "https:") + "music/six.mp3" }, Column(grid, 3).Skip(6));
         }
 
         [Fact]
@@ -137,6 +142,9 @@ namespace MP3Downloader.Tests
             DataGridView grid = Queue(server.Root + "music/index.html");
 
             Assert.Equal(new object[] { Target("one.mp3"), Target("my song.mp3"), Target("root.mp3"), Target("music/albums/two.mp3"), Target("albums/three.mp3"), Target("missing.mp3") }, Column(grid, 4));
+
+            Queue(server.Root.TrimEnd('/'));
+            Assert.Equal(new object[] { Target("music/four.mp3"), Target("five.mp3"), Target("music/six.mp3") }, Column(grid, 4).Skip(6));
         }
 
         [Fact]
@@ -152,6 +160,10 @@ namespace MP3Downloader.Tests
 
             Assert.Equal(new object[] { "found.mp3" }, Column(grid, 1));
             Assert.Equal(new object[] { server.Root + "found.mp3" }, Column(grid, 3));
+
+            // The next URL, without a query, is not sent with the last one's form.
+            Queue(server.Root + "search");
+            Assert.Empty(grid.Rows);
         }
 
         [Fact]

@@ -8,7 +8,7 @@ using System.Threading;
 namespace MP3Downloader.Tests
 {
     /// <summary>
-    /// The tests' own web site on 127.0.0.1: pages of links, a form answered only by POST, and .mp3 files
+    /// The tests' own web site on 127.0.0.1: pages of links (one at the site's root), a form answered only by POST, and .mp3 files
     /// whose bytes are made from their path; missing.mp3 is not found and slow.mp3 takes seconds.
     /// </summary>
     public sealed class TestServer : IDisposable
@@ -66,6 +66,11 @@ namespace MP3Downloader.Tests
                     Send(response, "<html><body><a href=\"one.mp3\">1</a> <a href='my%20song.mp3'>2</a> <a href=\"/root.mp3\">3</a>"
                         + " <a href=\"" + Root + "music/albums/two.mp3\">4</a> <a href=\"albums/three.mp3\">5</a> <a href=\"one.mp3\">again</a>"
                         + " <a href=\"notes.txt\">notes</a> <a href=\"missing.mp3\">6</a></body></html>");
+                }
+                else if (path == "/")
+                {
+                    Send(response, "<a href=\"/music/four.mp3\">4</a> <a href=\"five.mp3\">5</a> <a href=\"" + Root.Replace("http:", "https:") + "music/six.mp3\">6</a>"
+                        + " <a href=\"..%5Cescape.mp3\">out</a>");
                 }
                 else if (path == "/music/slow.html")
                 {
