@@ -122,6 +122,7 @@ namespace MP3Downloader
             {
                 downloadTime.Stop();
                 downloadTime.Reset();
+                wcDownload.Dispose();
             }
         }
 

@@ -172,6 +172,7 @@ namespace MP3Downloader
                     if (cmbURL.Text != string.Empty)
                     {
                         writer.WriteLine(new MyComboBoxItem(cmbURL.Text, txtTarget.Text).ToString(true));
+                        currentCount++;
                     }
 
                     foreach (MyComboBoxItem item in cmbURL.Items)
@@ -182,7 +183,7 @@ namespace MP3Downloader
                             currentCount++;
                         }
 
-                        if (currentCount > maxURLsinHistory)
+                        if (currentCount >= maxURLsinHistory)
                         {
                             break;
                         }
@@ -736,6 +737,11 @@ namespace MP3Downloader
 
         private void mnuReplace_Click(object sender, EventArgs e)
         {
+            if (mouseLocation == null || mouseLocation.RowIndex < 0)
+            {
+                return;
+            }
+
             FindNReplace(mouseLocation.RowIndex);
         }
 
