@@ -587,7 +587,12 @@ namespace MP3Downloader
 
             try
             {
-                Application.DoEvents();
+                // Downloads report from pool threads: the grid and downloadDict are set on the UI thread, whose wait loops pump.
+                if (InvokeRequired)
+                {
+                    BeginInvoke(new Downloader.UpdateStatusHandler(UpdateDonwloadStatus), rowID, message, isDownloadCompleted);
+                    return;
+                }
                 grdTracks.Rows[rowID].Cells[2].Value = message;
                 if (isDownloadCompleted)
                 {
