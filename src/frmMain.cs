@@ -555,7 +555,7 @@ namespace MP3Downloader
                     row.Cells[2].Value = "Downloading";
                     Application.DoEvents();
 
-                    Downloader downloader = new Downloader(row.Index, row.Cells[3].Value.ToString(), row.Cells[4].Value.ToString(), chkAsync.Checked, UpdateDonwloadStatus);
+                    Downloader downloader = new Downloader(row.Index, row.Cells[3].Value.ToString(), row.Cells[4].Value.ToString(), chkAsync.Checked, UpdateDownloadStatus);
                     downloadDict[row.Index] = downloader;
                     ThreadPool.QueueUserWorkItem(downloadDict[row.Index].Download);
                     downloader = null;
@@ -582,7 +582,7 @@ namespace MP3Downloader
             cmdSelectAll.Text = "&Select All";
         }
 
-        private void  UpdateDonwloadStatus( int rowID, string message, bool isDownloadCompleted)
+        private void  UpdateDownloadStatus( int rowID, string message, bool isDownloadCompleted)
         {
 
             try
@@ -590,7 +590,7 @@ namespace MP3Downloader
                 // Downloads report from pool threads: the grid and downloadDict are set on the UI thread, whose wait loops pump.
                 if (InvokeRequired)
                 {
-                    BeginInvoke(new Downloader.UpdateStatusHandler(UpdateDonwloadStatus), rowID, message, isDownloadCompleted);
+                    BeginInvoke(new Downloader.UpdateStatusHandler(UpdateDownloadStatus), rowID, message, isDownloadCompleted);
                     return;
                 }
                 grdTracks.Rows[rowID].Cells[2].Value = message;
