@@ -285,11 +285,11 @@ namespace MP3Downloader
                         }
                         catch (Exception ex) when (ex is ProtocolViolationException || ex.InnerException is ProtocolViolationException)
                         {
-                            if (myRequest.Method != WebRequestMethods.Http.Post.ToString())
+                            if (myRequest.Method != WebRequestMethods.Http.Post)
                             {
                                 // set content type and method
                                 myRequest.ContentType = "application/x-www-form-urlencoded";
-                                myRequest.Method = WebRequestMethods.Http.Post.ToString();
+                                myRequest.Method = WebRequestMethods.Http.Post;
                                 continue;
                             }
 
